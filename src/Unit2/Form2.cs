@@ -432,7 +432,7 @@ namespace Unit2 {
 			n = objSats.Count;
 			aFixed = 0;
 			Int32 stop1;
-			for (i = 1, stop1 = (n - 1), step = +1; i <= stop1; i += step) {
+			for (i = 0, stop1 = (n - 1), step = +1; i <= stop1; i += step) {
 				objSat = objSats.Item(((short)(i)));
 				if (objSat.UsedForFix) {
 					aFixed++;

@@ -47,6 +47,7 @@ namespace WinForm {
 			this.Panel1.Size = new System.Drawing.Size(216, 232);
 			this.PictureBox1.Location = new System.Drawing.Point(8, 8);
 			this.PictureBox1.Size = new System.Drawing.Size(200, 216);
+			this.PictureBox1.Click += new System.EventHandler(this.PictureBox1_Click);
 			this.Button3.Location = new System.Drawing.Point(176, 16);
 			this.Button3.Size = new System.Drawing.Size(48, 23);
 			this.Button3.Text = "Mapa";

@@ -3,7 +3,7 @@ namespace Unit1.Units
     using System.Windows.Forms;
     using Borland.Delphi;
 
-    public sealed class Unit1
+    public sealed partial class Unit1
     {
         /// <summary>
         /// Initializes the Borland.Delphi.Units.System unit before InitUnit runs.

@@ -91,10 +91,10 @@ namespace Borland.Delphi.Units {
 				TheType = NestedType;
 				// Look up the nested meta type unless the type is a meta type itself
 				if (!TheType.IsSubclassOf(typeof(DelphiObject))) {
-					NestedType = TheType.GetNestedType(("@Meta" + TheType.Name), (BindingFlags.NonPublic | BindingFlags.Public));
+					NestedType = TheType.GetNestedType(("Meta" + TheType.Name), (BindingFlags.NonPublic | BindingFlags.Public));
 				}
 				if ((NestedType != null)) {
-					AClass = (NestedType.GetField("@Instance").GetValue(null) as DelphiObject);
+					AClass = (NestedType.GetField("Instance").GetValue(null) as DelphiObject);
 				}
 				else {
 					TheType = TheType.BaseType;
