@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Color = System.Drawing.Color;
 using Graphics = System.Drawing.Graphics;
 using PointF = System.Drawing.PointF;
+using RectangleF = System.Drawing.RectangleF;
 
 namespace GpsViewNET
 {
@@ -141,14 +142,20 @@ namespace GpsViewNET
                 layer.ShapeFile.GetBoundingBox(ref x0, ref x1, ref y0, ref y1, ref z0, ref z1, ref m0, ref m1);
                 PointF a = ToPixel(x0, y1);
                 PointF b = ToPixel(x1, y0);
+                // Only the part inside the control is drawn: far coordinates don't fit the drawing.
+                RectangleF box = RectangleF.Intersect(RectangleF.FromLTRB(a.X, a.Y, b.X, b.Y), ClientRectangle);
+                if (box.IsEmpty)
+                {
+                    continue;
+                }
                 if (layer.Background != null && !layer.Background.Transparent)
                 {
                     using (System.Drawing.Brush fill = new System.Drawing.SolidBrush(Color.FromArgb(0, layer.Background.Green, 0)))
                     {
-                        g.FillRectangle(fill, a.X, a.Y, b.X - a.X, b.Y - a.Y);
+                        g.FillRectangle(fill, box);
                     }
                 }
-                g.DrawRectangle(System.Drawing.Pens.Black, a.X, a.Y, b.X - a.X, b.Y - a.Y);
+                g.DrawRectangle(System.Drawing.Pens.Black, box.X, box.Y, box.Width, box.Height);
             }
             foreach (Rectangle marker in FMarkers)
             {
