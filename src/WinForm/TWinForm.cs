@@ -102,6 +102,8 @@ namespace WinForm {
 					aGraphics.DrawLine(aPen, 0, (100 + I), (200 - I), 0);
 				}
 			}
+			aPen.Dispose();
+			aBrush.Dispose();
 			aGraphics.Dispose();
 		}
 		
