@@ -10,9 +10,7 @@ namespace Unit1.Units
         /// </summary>
         static Unit1()
         {
-            {
-                TRuntimeHelpersHelper.RunClassConstructor(typeof(Borland.Delphi.Units.System).TypeHandle);
-            }
+            TRuntimeHelpersHelper.RunClassConstructor(typeof(Borland.Delphi.Units.System).TypeHandle);
             InitUnit();
         }
 
