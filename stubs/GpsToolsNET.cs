@@ -78,8 +78,6 @@ namespace GpsToolsNET
     {
         public Position Position { get; internal set; }
 
-        public DateTime UTC { get; internal set; }
-
         /// <summary>
         /// The mode of the latest GSA sentence: 2 for a 2D fix, 3 for a 3D fix.
         /// </summary>
@@ -280,11 +278,9 @@ namespace GpsToolsNET
                 case "GGA":
                     if (Number(f[6]) > 0)
                     {
-                        double time = Number(f[1]);
                         GpsFix fix = new GpsFix
                         {
                             Position = new Position { Latitude = Degrees(f[2], f[3]), Longitude = Degrees(f[4], f[5]), Height = Number(f[9]) },
-                            UTC = DateTime.UtcNow.Date.AddHours(Math.Floor(time / 10000)).AddMinutes(Math.Floor(time / 100) % 100).AddSeconds(time % 100),
                             FixType = FFixType
                         };
                         Raise(() => OnGpsFix?.Invoke(fix));

@@ -139,10 +139,7 @@ namespace Unit2 {
 		private void Button1_Click(object sender, EventArgs e) {
 			this.OpenFileDialog1.Filter = "maplib|*.maplib";
 			if (this.OpenFileDialog1.ShowDialog() == DialogResult.OK) {
-				string aFilename;
-
-				aFilename = this.OpenFileDialog1.FileName;
-				this.Map1.Open(aFilename);
+				this.Map1.Open(this.OpenFileDialog1.FileName);
 				// A newly opened library starts at zoom 1 instead of keeping the previous map's
 				// scale.
 				this.aScale = 1;
@@ -251,17 +248,17 @@ namespace Unit2 {
 				double MaxLon = 0;
 				double MinLat = 0;
 				double MaxLat = 0;
-				double startPt = 0;
-				double startPt1 = 0;
-				double startPt2 = 0;
-				double startPt3 = 0;
+				double MinZ = 0;
+				double MaxZ = 0;
+				double MinM = 0;
+				double MaxM = 0;
 				
 				objShapeFile = new GpsShapeNET.ShapeFile();
 				objShapeFile.Open(this.OpenFileDialog1.FileName, GpsShapeNET.FileMode.Read);
 				// The projection is guessed only when the file carries none.
 				if (objShapeFile.DatumGridTemplate == null) {
 					// The last four values are returned by the call but not used here.
-					objShapeFile.GetBoundingBox(ref MinLon, ref MaxLon, ref MinLat, ref MaxLat, ref startPt, ref startPt1, ref startPt2, ref startPt3);
+					objShapeFile.GetBoundingBox(ref MinLon, ref MaxLon, ref MinLat, ref MaxLat, ref MinZ, ref MaxZ, ref MinM, ref MaxM);
 					string projType = "";
 					datumGridTemplate = new GpsToolsNET.Position();
 					// A bounding box inside ±90 latitude and ±180 longitude is taken as geographic
@@ -284,7 +281,7 @@ namespace Unit2 {
 				objMapShapeFile = this.Map1.NewMapShapeFile(objShapeFile);
 				objMapShapeFile.Resolution = 2;
 				b = new GpsViewNET.Brush();
-				b.Green = ((short)(255));
+				b.Green = 255;
 				b.Transparent = false;
 				objMapShapeFile.Background = b;
 				this.Map1.Update();
@@ -385,7 +382,6 @@ namespace Unit2 {
 		}
 		
 		public void objParser_OnGpsFix(GpsToolsNET.GpsFix objFix) {
-			DateTime t = objFix.UTC;
 			GpsViewNET.Rectangle objRectangle;
 			GpsToolsNET.Position aPos;
 			
@@ -405,7 +401,7 @@ namespace Unit2 {
 				objRectangle.Width = 10;
 				objRectangle.Height = 10;
 				GpsViewNET.Pen aPen = new GpsViewNET.Pen();
-				aPen.Width = ((short)(3));
+				aPen.Width = 3;
 				objRectangle.Pen = aPen;
 				objRectangle.ID = 1;
 			}
@@ -425,14 +421,12 @@ namespace Unit2 {
 		public void objParser_OnSatellites(GpsToolsNET.Satellites objSats) {
 			int i;
 			int n;
-			int step;
 			GpsToolsNET.Satellite objSat;
 			int aFixed;
 			
 			n = objSats.Count;
 			aFixed = 0;
-			Int32 stop1;
-			for (i = 0, stop1 = (n - 1), step = +1; i <= stop1; i += step) {
+			for (i = 0; i < n; i++) {
 				objSat = objSats.Item(((short)(i)));
 				if (objSat.UsedForFix) {
 					aFixed++;
@@ -460,17 +454,16 @@ namespace Unit2 {
 			
 			// This constructor initializes the meta type
 			public MetaForm2() {
-				this.FInstanceTypeHandle = typeof(@Unit2.Form2).TypeHandle;
+				this.FInstanceTypeHandle = typeof(Unit2.Form2).TypeHandle;
 			}
 			
 			static MetaForm2() {
-				@Unit2.Form2.MetaForm2.Instance = new @Unit2.Form2.MetaForm2();
-				TRuntimeHelpersHelper.RunClassConstructor(typeof(@Unit2.Form2).TypeHandle);
+				Unit2.Form2.MetaForm2.Instance = new Unit2.Form2.MetaForm2();
+				TRuntimeHelpersHelper.RunClassConstructor(typeof(Unit2.Form2).TypeHandle);
 			}
 			
 			public virtual object CreateInstance() {
-				object obj = new @Unit2.Form2();
-				return obj;
+				return new Unit2.Form2();
 			}
 		}
 	}

@@ -145,17 +145,16 @@ namespace WinForm {
 			
 			// This constructor initializes the meta type
 			public MetaTWinForm() {
-				this.FInstanceTypeHandle = typeof(@WinForm.TWinForm).TypeHandle;
+				this.FInstanceTypeHandle = typeof(WinForm.TWinForm).TypeHandle;
 			}
 			
 			static MetaTWinForm() {
-				@WinForm.TWinForm.MetaTWinForm.Instance = new @WinForm.TWinForm.MetaTWinForm();
-				TRuntimeHelpersHelper.RunClassConstructor(typeof(@WinForm.TWinForm).TypeHandle);
+				WinForm.TWinForm.MetaTWinForm.Instance = new WinForm.TWinForm.MetaTWinForm();
+				TRuntimeHelpersHelper.RunClassConstructor(typeof(WinForm.TWinForm).TypeHandle);
 			}
 			
 			public virtual object CreateInstance() {
-				object obj = new @WinForm.TWinForm();
-				return obj;
+				return new WinForm.TWinForm();
 			}
 		}
 	}
