@@ -99,8 +99,7 @@ namespace Borland.Delphi.Units {
 				else {
 					TheType = TheType.BaseType;
 					if ((TheType != null)) {
-						DelphiObject CrrAClass = GetMetaObject(TheType.TypeHandle);
-						TheType = CrrAClass.GetType();
+						TheType = GetMetaObject(TheType.TypeHandle).GetType();
 						if (TheType.IsSubclassOf(typeof(DelphiObject))) {
 							NoParams = new Type[0];
 							TheConstructor = TheType.GetConstructor(NoParams);
@@ -155,7 +154,7 @@ namespace Borland.Delphi.Units {
 		public static int Length([In()] string Dest) {
 			int Result = 0;
 			if ((Dest != null)) {
-				Result = Dest?.Length ?? 0;
+				Result = Dest.Length;
 			}
 			return Result;
 		}
